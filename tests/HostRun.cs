@@ -1,0 +1,36 @@
+using System.Diagnostics;
+
+/// <summary>
+/// A device's data folder, and the host started on it as a user starts the app: each run is a new
+/// process that is typed the given commands, one a line, and returns what it printed.
+/// </summary>
+public sealed class Device : IDisposable
+{
+    public readonly string DataPath = Directory.CreateTempSubdirectory("party-games-").FullName;
+
+    /// <summary>Where the host's web requests go, when set.</summary>
+    public string ServerUrl;
+
+    public string Run(params string[] commands)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
+        if (ServerUrl != null)
+            start.Environment["APP_SERVER_URL"] = ServerUrl;
+        using Process host = Process.Start(start);
+        host.StandardInput.Write(string.Join("\n", commands) + "\n");
+        host.StandardInput.Close();
+        string output = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+        return output;
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(DataPath, true);
+    }
+}
