@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 static class Program
 {
-    const float FrameLength = 0.05f;
+    const float FrameLength = 0.025f;
 
     static void Main()
     {
@@ -65,7 +65,8 @@ static class Program
                 Drag(Part<ScrollRectSnap>(name), float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "wait":
-                for (int frames = (int)Math.Round(float.Parse(name, CultureInfo.InvariantCulture) / FrameLength); frames > 0; --frames)
+                // The command's own frame ends the wait.
+                for (int frames = (int)Math.Round(float.Parse(name, CultureInfo.InvariantCulture) / FrameLength) - 1; frames > 0; --frames)
                     Loop.Frame(FrameLength);
                 break;
             case "show":

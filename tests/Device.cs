@@ -29,6 +29,20 @@ public sealed class Device : IDisposable
         return output;
     }
 
+    /// <summary>What the host printed, one block a top-level line with the indented lines below it.</summary>
+    public static List<string> Blocks(string output)
+    {
+        List<string> blocks = new List<string>();
+        foreach (string line in output.Split('\n', StringSplitOptions.RemoveEmptyEntries))
+        {
+            if (line.StartsWith(" ") && blocks.Count > 0)
+                blocks[blocks.Count - 1] += "\n" + line;
+            else
+                blocks.Add(line);
+        }
+        return blocks;
+    }
+
     public void Dispose()
     {
         Directory.Delete(DataPath, true);
