@@ -13,6 +13,12 @@ public sealed class Device : IDisposable
 
     public string Run(params string[] commands)
     {
+        return Finish(Start(commands));
+    }
+
+    /// <summary>Starts the host and types the commands, leaving it running for more.</summary>
+    public Process Start(params string[] commands)
+    {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
             RedirectStandardInput = true,
@@ -21,11 +27,24 @@ public sealed class Device : IDisposable
         start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
         if (ServerUrl != null)
             start.Environment["APP_SERVER_URL"] = ServerUrl;
-        using Process host = Process.Start(start);
+        Process host = Process.Start(start);
+        Type(host, commands);
+        return host;
+    }
+
+    public static void Type(Process host, params string[] commands)
+    {
         host.StandardInput.Write(string.Join("\n", commands) + "\n");
+        host.StandardInput.Flush();
+    }
+
+    /// <summary>Ends the input, and returns all the host printed.</summary>
+    public static string Finish(Process host)
+    {
         host.StandardInput.Close();
         string output = host.StandardOutput.ReadToEnd();
         host.WaitForExit();
+        host.Dispose();
         return output;
     }
 

@@ -1,4 +1,5 @@
-// A plain stand-in for the Unity engine's web requests: a form posted to a URL.
+// A plain stand-in for the Unity engine's web requests: a form posted to a URL over HTTP.
+using System.Net.Http;
 namespace UnityEngine
 {
     public class WWWForm
@@ -34,8 +35,28 @@ namespace UnityEngine.Networking
             return new UnityWebRequest { m_url = url, m_form = form };
         }
 
+        /// <summary>
+        /// Posts the form and waits for the answer. APP_SERVER_URL, when set, stands for the
+        /// scheme, host and port the URL names.
+        /// </summary>
         public AsyncOperation Send()
         {
+            string server = Environment.GetEnvironmentVariable("APP_SERVER_URL");
+            Uri url = new Uri(m_url);
+            if (!string.IsNullOrEmpty(server))
+                url = new Uri(new Uri(server), url.PathAndQuery);
+            try
+            {
+                using HttpClient client = new HttpClient();
+                if (timeout > 0)
+                    client.Timeout = TimeSpan.FromSeconds(timeout);
+                using HttpResponseMessage response = client.PostAsync(url, new FormUrlEncodedContent(m_form.fields)).Result;
+                if (response.IsSuccessStatusCode)
+                    downloadHandler.text = response.Content.ReadAsStringAsync().Result;
+            }
+            catch (AggregateException)
+            {
+            }
             return new AsyncOperation { isDone = true };
         }
     }
