@@ -45,15 +45,16 @@ static class Program
             case "":
                 break;
             case "click":
-                PointerDown(Active(name));
-                Active(name).GetComponent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData());
-                Active(name).GetComponent<Button>()?.onClick.Invoke();
+                GameObject target = Active(name);
+                PointerDown(target);
+                PointerUp(target);
+                target.GetComponent<Button>()?.onClick.Invoke();
                 break;
             case "press":
                 PointerDown(Active(name));
                 break;
             case "release":
-                Active(name).GetComponent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData());
+                PointerUp(Active(name));
                 break;
             case "type":
                 Part<InputField>(name).text = rest;
@@ -81,6 +82,11 @@ static class Program
     {
         EventSystem.current.currentSelectedGameObject = gameObject;
         gameObject.GetComponent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData());
+    }
+
+    static void PointerUp(GameObject gameObject)
+    {
+        gameObject.GetComponent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData());
     }
 
     /// <summary>Moves the content that snap scrolls by distance along its axis, between a drag's begin and end.</summary>

@@ -1,5 +1,6 @@
 // A plain stand-in for the Unity engine's web requests: a form posted to a URL over HTTP.
 using System.Net.Http;
+
 namespace UnityEngine
 {
     public class WWWForm
