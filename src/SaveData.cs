@@ -80,7 +80,7 @@ public class SaveData : MonoBehaviour {
         Initialize();
 
         m_userData.username = username;
-        m_userData.password = password;        
+        m_userData.password = string.Empty; // never written to the file: the saved session signs in again
         m_userData.passwordScheme = 0; // Update this if ever upgrade the password scheme
         m_userData.sessionId = sessionId;
         Save();

@@ -37,7 +37,7 @@ public class AccountTests : IDisposable
     {
         Assert.Contains("HeaderBarPanel at", device.Run(SignUp("ann", 5, "show HeaderBarPanel")));
         Assert.Contains("create: ann in state 'CA'", server.Wait("create: ann"));
-        Assert.Contains("\"username\":\"ann\",\"password\":\"pw1\",\"passwordScheme\":0,\"sessionId\":0", SavedData());
+        Assert.Contains("\"username\":\"ann\",\"password\":\"\",\"passwordScheme\":0,\"sessionId\":0", SavedData());
 
         using Device other = new Device { ServerUrl = server.Url };
         string output = other.Run(SignUp("ann", 0, "show SignUpErrorText", "type LoginUsernameInputField bob", "click CreateButton", "wait 0.1"));
@@ -54,7 +54,7 @@ public class AccountTests : IDisposable
         Assert.Contains("LoginErrorText \"Wrong username or password\"", output);
         Assert.Contains("HeaderBarPanel at", output);
         Assert.Contains("login: ann signed in with session 1", server.Wait("login: "));
-        Assert.Contains("\"username\":\"ann\",\"password\":\"pw1\",\"passwordScheme\":0,\"sessionId\":1", SavedData());
+        Assert.Contains("\"username\":\"ann\",\"password\":\"\",\"passwordScheme\":0,\"sessionId\":1", SavedData());
 
         using Device empty = new Device { ServerUrl = server.Url };
         Assert.Contains("OfflinePanel at", empty.Run("wait 1", "click LoginButton", "wait 0.1", "show OfflinePanel"));
@@ -69,7 +69,7 @@ public class AccountTests : IDisposable
     public void ASavedSessionPassesTheSplashWhileTheServerKnowsIt()
     {
         device.Run(SignUp("ann", 5));
-        device.Run("wait 1", "click LoginButton", "wait 0.1");
+        device.Run("wait 1", "type LoginPasswordInputField pw1", "click LoginButton", "wait 0.1");
         string output = device.Run("wait 1.1", "show HeaderBarPanel", "show SplashPanel");
         Assert.Contains("HeaderBarPanel at", output);
         Assert.Contains("SplashPanel inactive", output);
@@ -80,7 +80,7 @@ public class AccountTests : IDisposable
         output = device.Run("wait 1.1", "show LoginPanel", "show HeaderBarPanel");
         Assert.Contains("LoginPanel at", output);
         Assert.Contains("LoginUsernameInputField \"ann\"", output);
-        Assert.Contains("LoginPasswordInputField \"pw1\"", output);
+        Assert.Contains("LoginPasswordInputField \"\"", output);
         Assert.Contains("HeaderBarPanel inactive", output);
     }
 
