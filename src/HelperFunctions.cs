@@ -128,7 +128,7 @@ public class HelperFunctions : MonoBehaviour {
         int playerSessionId = SaveDataController.GetSessionId();
         form.AddField("session_id", playerSessionId);
 
-        UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/login/verifysession.php", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/login/verifysession.php", form);
         www.timeout = 5;
 
         yield return www.Send();
@@ -189,7 +189,7 @@ public class HelperFunctions : MonoBehaviour {
             form.AddField("username", LoginUsernameInputField.text);
             form.AddField("password", LoginPasswordInputField.text);
 
-            UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/login/login.php", form);
+            using UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/login/login.php", form);
             www.timeout = 5;
 
             yield return www.Send();
@@ -249,7 +249,7 @@ public class HelperFunctions : MonoBehaviour {
         form.AddField("state", state);
         form.AddField("zipcode", CreateZipCodeInputField.text);
 
-        UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/create/create.php", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/create/create.php", form);
         www.timeout = 5;
 
         yield return www.Send();
@@ -292,7 +292,7 @@ public class HelperFunctions : MonoBehaviour {
         WWWForm form = new WWWForm();
         form.AddField("emailaddress", ForgotEmailInputField.text);
 
-        UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/forgot/forgot.php", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/forgot/forgot.php", form);
         www.timeout = 5;
 
         yield return www.Send();
@@ -339,7 +339,7 @@ public class HelperFunctions : MonoBehaviour {
         form.AddField("pin", ResetPasswordPINField.text);
         form.AddField("newpassword", ResetPasswordNewPassField.text);
 
-        UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/reset/reset.php", form);
+        using UnityWebRequest www = UnityWebRequest.Post("https://app-server.example/appDoublePlayV2/reset/reset.php", form);
         www.timeout = 5;
 
         yield return www.Send();

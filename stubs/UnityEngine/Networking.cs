@@ -21,7 +21,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         string m_url;
         WWWForm m_form;
@@ -59,6 +59,11 @@ namespace UnityEngine.Networking
             {
             }
             return new AsyncOperation { isDone = true };
+        }
+
+        /// <summary>Nothing native to release here: Send's client and answer are already closed.</summary>
+        public void Dispose()
+        {
         }
     }
 
