@@ -234,11 +234,11 @@ namespace Assets.Scripts
 			float panelPosition = verticalScroll ? panel.position.y : panel.position.x;
 			// Only active buttons count toward the wrap distance, so hidden buttons do not widen
 			// the loop.
-			int activeosClient = 0;
+			int activeButtonCount = 0;
 			foreach (Button t in bttn)
 			{
-				if ((true == t.gameObject.activeSelf))
-					++activeosClient;
+				if (t.gameObject.activeSelf)
+					++activeButtonCount;
 			}
 
 			for (int i = 0; i < bttn.Length; i++)
@@ -282,11 +282,11 @@ namespace Assets.Scripts
 								// Moves a button that has passed the edge by one full loop, which
 								// is the active count times the spacing. For example 5 active
 								// buttons at 200 apart shift it by 1000.
-								newPos = new Vector2(curX, curY + (activeosClient * bttnDistance));
+								newPos = new Vector2(curX, curY + (activeButtonCount * bttnDistance));
 							}
 							else
 							{
-								newPos = new Vector2 (curX + (activeosClient * bttnDistance), curY);
+								newPos = new Vector2 (curX + (activeButtonCount * bttnDistance), curY);
 							}
 
 							bttn [i].GetComponent<RectTransform> ().anchoredPosition = newPos;
@@ -305,11 +305,11 @@ namespace Assets.Scripts
 					
 						if (verticalScroll)
 						{
-							newPos = new Vector2(curX, curY - (activeosClient * bttnDistance));
+							newPos = new Vector2(curX, curY - (activeButtonCount * bttnDistance));
 						}
 						else
 						{
-							newPos = new Vector2 (curX - (activeosClient * bttnDistance), curY);
+							newPos = new Vector2 (curX - (activeButtonCount * bttnDistance), curY);
 						}
 
 						bttn [i].GetComponent<RectTransform> ().anchoredPosition = newPos;
