@@ -50,7 +50,7 @@ public class TossersScreen : MonoBehaviour {
 
         for (int i = 0; i < MaxPlayers - 1; ++i) {
             // Instantiate and position local object
-            GameObject playerInfoLocal = GameObject.Instantiate(TossersPlayerInfo) as GameObject;
+            GameObject playerInfoLocal = GameObject.Instantiate(TossersPlayerInfo);
             playerInfoLocal.transform.SetParent(TossersPlayerParentPanel, false);
             playerInfoLocal.transform.localScale = Vector3.one;
             playerInfoLocal.transform.right = Vector3.zero;
@@ -66,7 +66,7 @@ public class TossersScreen : MonoBehaviour {
             playerFieldButtonLocal.onClick.AddListener(TossersPlayerButtonClickHandler);           
 
             // Instantiate and position local game object
-            GameObject gameInfoLocal = GameObject.Instantiate(TossersGameInfo) as GameObject;
+            GameObject gameInfoLocal = GameObject.Instantiate(TossersGameInfo);
             gameInfoLocal.transform.SetParent(TossersGameParentPanel, false);
             gameInfoLocal.transform.localScale = Vector3.one;
             gameInfoLocal.transform.right = Vector3.zero;

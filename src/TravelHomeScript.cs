@@ -10,7 +10,7 @@ public class TravelHomeScript : MonoBehaviour {
         // Ten offer rows are placed 150 units apart, starting at -150.
         for (int i = 0; i < 10; ++i)
         {
-            GameObject myObject = GameObject.Instantiate(travelLocationPanel) as GameObject;
+            GameObject myObject = GameObject.Instantiate(travelLocationPanel);
             myObject.transform.SetParent(travelHomeInternalBodyPanel, false);
             myObject.transform.localScale = Vector3.one;
             myObject.transform.right = Vector3.zero;
@@ -35,7 +35,7 @@ public class TravelHomeScript : MonoBehaviour {
             tminusText.text = "T-3:00";
         }
 
-        RectTransform rectTransform = (RectTransform)travelHomeInternalBodyPanel.GetComponent(typeof(RectTransform));
+        RectTransform rectTransform = travelHomeInternalBodyPanel.GetComponent<RectTransform>();
         if (rectTransform != null)
         {
             // The height allows for 11 rows of 150 so the tenth row, at -1500, fits inside the

@@ -129,11 +129,6 @@ namespace UnityEngine
             return m_gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_gameObject.components.FirstOrDefault(type.IsInstanceOfType);
-        }
-
         /// <summary>The component on this object, else the first found in its children, depth first.</summary>
         public T GetComponentInChildren<T>()
         {
