@@ -116,10 +116,10 @@ public class TossersScreen : MonoBehaviour {
             InputField playerInputField = playerObject.transform.Find("PlayerField").GetComponent<InputField>();
             playerInputField.text = string.Empty;
 
-            GameObject gameObject = TossersGameInfoArray[i];
-            Text gameText = gameObject.transform.Find("PlayerField").GetComponent<Text>();
+            GameObject gameInfoObject = TossersGameInfoArray[i];
+            Text gameText = gameInfoObject.transform.Find("PlayerField").GetComponent<Text>();
             gameText.text = string.Empty;
-            Text gameScore = gameObject.transform.Find("PlayerScore").GetComponent<Text>();
+            Text gameScore = gameInfoObject.transform.Find("PlayerScore").GetComponent<Text>();
             gameScore.text = "0";
         }
 
@@ -183,8 +183,8 @@ public class TossersScreen : MonoBehaviour {
             GameObject playerObject = TossersPlayerInfoArray[i];
             InputField playerInputField = playerObject.transform.Find("PlayerField").GetComponent<InputField>();
 
-            GameObject gameObject = TossersGameInfoArray[i];
-            Text gameText = gameObject.transform.Find("PlayerField").GetComponent<Text>();
+            GameObject gameInfoObject = TossersGameInfoArray[i];
+            Text gameText = gameInfoObject.transform.Find("PlayerField").GetComponent<Text>();
 
             // An empty name falls back to "Player n", numbered from 1.
             if (!string.IsNullOrEmpty(playerInputField.text))
