@@ -457,7 +457,7 @@ namespace Assets.Scripts
 
 		private void LerpToBttn(float position)
 		{
-			float newX;
+			float newAxisPosition;
 			Vector2 newPosition;
             
 			if (verticalScroll) {
@@ -465,12 +465,12 @@ namespace Assets.Scripts
                 // Moves a fraction of the remaining gap each frame, Time.deltaTime times 5, which
                 // gives an easing approach. It will not settle exactly if the factor reaches 1 or
                 // more.
-                newX = Mathf.Lerp(panel.anchoredPosition.y, position, Time.deltaTime * 5f);
-				newPosition = new Vector2(panel.anchoredPosition.x, newX);
+                newAxisPosition = Mathf.Lerp(panel.anchoredPosition.y, position, Time.deltaTime * 5f);
+				newPosition = new Vector2(panel.anchoredPosition.x, newAxisPosition);
 			} else {
 				
-				newX = Mathf.Lerp(panel.anchoredPosition.x, position, Time.deltaTime * 5f);
-				newPosition = new Vector2(newX, panel.anchoredPosition.y);
+				newAxisPosition = Mathf.Lerp(panel.anchoredPosition.x, position, Time.deltaTime * 5f);
+				newPosition = new Vector2(newAxisPosition, panel.anchoredPosition.y);
 			}
 			
 			panel.anchoredPosition = newPosition;
